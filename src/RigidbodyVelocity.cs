@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a Rigidbody's linear and angular velocity as read at construction.
+/// </summary>
+public class RigidbodyVelocity
+{//控えとして
+
+    public Vector3 velocity;
+    public Vector3 angularVeloccity;
+
+    //コンストラクタ
+    public RigidbodyVelocity(Rigidbody rigidbody)
+    {
+
+        velocity = rigidbody.velocity;
+        angularVeloccity = rigidbody.angularVelocity;
+    }
+}
