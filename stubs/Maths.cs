@@ -104,7 +104,7 @@ namespace UnityEngine {
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		// The top is left out, as in Unity; an empty range gives its bottom.
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + (max - min) * (rng.Next(0, 16777217) / 16777216f); }
 	}
 
 	public class AnimationCurve {
