@@ -69,7 +69,7 @@ public static class Scenes {
 		ts.rewordIcon = make("rewordIcon", 0, 0, ts.meter.transform);
 		ts.circles = many(2, i => with<Image>("circle" + i, 0, 0, ts.meter.transform).gameObject);
 		ts.kakeraGroup = many(7, i => sprite("kakera" + i, -4.5f + 1.5f * i, 1));
-		ts.brainGroup = many(7, i => sprite("brain" + i, -4.5f + 1.5f * i, 1, ts.kakeraGroup[i].transform, "brain"));
+		ts.brainGroup = many(7, i => sprite("brain" + i, 0, 0.5f, ts.kakeraGroup[i].transform, "brain"));
 		many(7, i => with<Text>("kakeraNumber" + i, 0, -0.8f, ts.kakeraGroup[i].transform, "kakeraNumber"));
 		ts.touchBlock = make("touchBlock", 0, 0, canvas);
 		ts.shopBackButton = make("shopBackButton", 0, 0, canvas);

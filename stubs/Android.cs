@@ -54,7 +54,7 @@ namespace UnityEngine {
 	}
 }
 
-public enum AndroidPermission { WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, CAMERA }
+public enum AndroidPermission { WRITE_EXTERNAL_STORAGE }
 
 public static class UniAndroidPermission {
 	static string name(AndroidPermission permission) { return "android.permission." + permission; }

@@ -134,7 +134,7 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 inParent = localRot * new Vector3(p.x * scale.x, p.y * scale.y, p.z * scale.z) + localPos;
@@ -157,7 +157,7 @@ namespace UnityEngine {
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
@@ -231,15 +231,9 @@ namespace UnityEngine {
 			if (routine != null) routine.done = true;
 		}
 
-		public void StopAllCoroutines() {
-			foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true;
-		}
-
 		public void Invoke(string methodName, float time) {
 			Host.invokes.Add(new Host.Pending { target = this, method = methodName, due = Host.time + time });
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 
 		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 

@@ -41,9 +41,6 @@ namespace UnityEngine {
 		float playTime = -1;
 		int emitted;
 
-		public bool isPlaying { get { return playTime >= 0; } }
-		public int particleCount { get { return particles.Count; } }
-
 		public void Play() {
 			playTime = 0;
 			emitted = 0;

@@ -69,7 +69,7 @@ namespace NCMB {
 
 		public NCMBObject(string className) { this.className = className; }
 
-		public object this[string key] { get { return fields[key]; } set { fields[key] = value; } }
+		public object this[string key] { get { return fields[key]; } }
 
 		public void FetchAsync(NCMBCallback callback) {
 			string file = Path.Combine(Host.dataFolder, "ncmb", className, ObjectId ?? "");
@@ -96,7 +96,7 @@ public class UnbiasedTime {
 }
 
 namespace UnityEngine.Purchasing {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { NonConsumable }
 	public enum PurchaseProcessingResult { Complete, Pending }
 	public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, UserCancelled, Unknown }
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
@@ -115,7 +115,6 @@ namespace UnityEngine.Purchasing {
 
 	public class Product {
 		public ProductDefinition definition;
-		public bool availableToPurchase = true;
 	}
 
 	public class ProductCollection {
