@@ -90,7 +90,7 @@ namespace UnityEngine {
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done || c.atEndOfFrame) continue;
 				if (c.owner.destroyed) { c.done = true; continue; }
-				bool ready = c.waitFor != null ? c.waitFor.done : c.resumeTime >= 0 ? time >= c.resumeTime - 1e-6 : frame >= c.resumeFrame;
+				bool ready = c.resumeTime >= 0 ? time >= c.resumeTime - 1e-6 : frame >= c.resumeFrame;
 				if (ready) step(c);
 			}
 			foreach (Pending p in invokes.ToArray()) {
@@ -179,17 +179,16 @@ namespace UnityEngine {
 		internal static void step(Coroutine c) {
 			bool more;
 			try {
-				more = c.stack.Peek().MoveNext();
+				more = c.routine.MoveNext();
 			} catch (Exception e) {
 				Report(e);
 				more = false;
 			}
 			if (!more) { c.done = true; return; }
-			object y = c.stack.Peek().Current;
-			c.resumeTime = -1; c.atEndOfFrame = false; c.waitFor = null;
+			object y = c.routine.Current;
+			c.resumeTime = -1; c.atEndOfFrame = false;
 			if (y is WaitForSeconds) c.resumeTime = time + ((WaitForSeconds)y).seconds;
 			else if (y is WaitForEndOfFrame) c.atEndOfFrame = true;
-			else if (y is Coroutine) c.waitFor = (Coroutine)y;
 			else c.resumeFrame = frame + 1;
 		}
 

@@ -199,12 +199,11 @@ namespace UnityEngine {
 
 	public class Coroutine {
 		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal bool done;
 		internal long resumeFrame;
 		internal double resumeTime = -1;
 		internal bool atEndOfFrame;
-		internal Coroutine waitFor;
 	}
 
 	public class YieldInstruction { }
@@ -220,8 +219,7 @@ namespace UnityEngine {
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
-			Coroutine c = new Coroutine { owner = this };
-			c.stack.Push(routine);
+			Coroutine c = new Coroutine { owner = this, routine = routine };
 			Host.coroutines.Add(c);
 			Host.step(c);
 			return c;
