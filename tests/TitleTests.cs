@@ -54,10 +54,15 @@ public class TitleTests : GameTest {
 		Assert.Equal((1, ""), (Pref("STOCK"), Text("meterText")));
 	}
 
+	// Back from a round with no energy in stock: the reward offer may open.
+	void backFromARound(int adsCount) {
+		Prefs("CONDITION=1", "STOCK=0", "ADS_COUNT=" + adsCount, "CHARGE_START_TIME=" + DateTime.Now.ToString());
+		Start();
+	}
+
 	[Fact]
 	public void RewardOfferPlaysTheVideoAndFillsTheMeter() {
-		Prefs("CONDITION=1", "STOCK=0", "ADS_COUNT=0", "CHARGE_START_TIME=" + DateTime.Now.ToString());
-		Start();
+		backFromARound(0);
 		Run("click title adsButton", "wait 1.5");
 		Assert.DoesNotContain("[ads] video", output.ToString());
 		Assert.Equal(1, Pref("ADS_COUNT"));
@@ -68,8 +73,7 @@ public class TitleTests : GameTest {
 
 	[Fact]
 	public void RewardOfferLeftAloneFallsBackToTheCharge() {
-		Prefs("CONDITION=1", "STOCK=0", "ADS_COUNT=0", "CHARGE_START_TIME=" + DateTime.Now.ToString());
-		Start();
+		backFromARound(0);
 		Run("wait 1.5");
 		Assert.Equal(1, Pref("ADS_COUNT"));
 		Run("wait 13.5", "click title adsButton");
@@ -79,8 +83,7 @@ public class TitleTests : GameTest {
 
 	[Fact]
 	public void RewardChanceFallsWithEachOfferInARow() {
-		Prefs("CONDITION=1", "STOCK=0", "ADS_COUNT=5", "CHARGE_START_TIME=" + DateTime.Now.ToString());
-		Start();
+		backFromARound(5);
 		Run("wait 1.5");
 		Assert.Equal(0, Pref("ADS_COUNT"));
 	}
