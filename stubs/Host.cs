@@ -136,11 +136,14 @@ namespace UnityEngine {
 		internal static void requestScene(string name) { sceneToLoad = name; }
 
 		static void broadcast(string message, params object[] args) {
-			foreach (GameObject g in objects.ToArray()) {
-				foreach (Component c in g.components.ToArray()) {
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.destroyed) mb.send(message, args);
-				}
+			foreach (GameObject g in objects.ToArray()) sendAll(g, message, args);
+		}
+
+		// A message to every behaviour on the object.
+		internal static void sendAll(GameObject g, string message, params object[] args) {
+			foreach (Component c in g.components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if (mb != null && !mb.destroyed) mb.send(message, args);
 			}
 		}
 
@@ -267,7 +270,7 @@ namespace UnityEngine {
 			}
 			if (parent != null) {
 				parent.children.Add(g.transform);
-				typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g.transform, parent);
+				g.transform.parentTransform = parent;
 			}
 			foreach (Transform child in source.transform.children) cloneTree(child.gameObject, g.transform, map, made);
 			return g;

@@ -120,7 +120,7 @@ namespace UnityEngine {
 		[SerializeField] Vector3 localPos;
 		[SerializeField] Quaternion localRot = Quaternion.identity;
 		[SerializeField] Vector3 scale = Vector3.one;
-		Transform parentTransform;
+		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		internal void takeOver(Transform old) {

@@ -109,7 +109,7 @@ namespace UnityEngine {
 						float dx = p.position.x - at.x, dy = p.position.y - at.y;
 						return dx * dx + dy * dy <= r2;
 					});
-					if (hits > 0) sendAll(system.gameObject, "OnParticleCollision", target.gameObject);
+					if (hits > 0) Host.sendAll(system.gameObject, "OnParticleCollision", target.gameObject);
 				}
 			}
 		}
@@ -124,19 +124,12 @@ namespace UnityEngine {
 					if (other == mine || !overlap(mine, other)) continue;
 					var pair = mine.GetHashCode() < other.GetHashCode() ? ((Collider2D)mine, (Collider2D)other) : ((Collider2D)other, (Collider2D)mine);
 					if (!now.Add(pair) || touching.Contains(pair)) continue;
-					sendAll(mine.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
-					sendAll(other.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject });
+					Host.sendAll(mine.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
+					Host.sendAll(other.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = mine.gameObject });
 				}
 			}
 			touching.Clear();
 			touching.UnionWith(now);
-		}
-
-		static void sendAll(GameObject g, string message, object arg) {
-			foreach (Component c in g.components.ToArray()) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && !mb.destroyed) mb.send(message, arg);
-			}
 		}
 	}
 }
