@@ -547,7 +547,7 @@ public class bokuScript : publicAction {
 			if(PlayerPrefs.GetInt("CHARGELESS", 0) != 0) {return;}
 			// CHARGE_START_TIME must hold a parseable date whenever CHARGELESS is 0, or Parse
 			// throws.
-			System.DateTime date = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME"));
+			System.DateTime date = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME"), System.Globalization.CultureInfo.InvariantCulture);
 			System.TimeSpan ellapsedTime = UnbiasedTime.Instance.Now() - date;
 			// Full charge takes 30 min minus 4 min per itemLevel[2] step above 1, less the time
 			// already elapsed. For example, itemLevel[2] = 3 with 600 s elapsed gives 1800 − 480 −

@@ -160,9 +160,11 @@ public class publicAction : MonoBehaviour {
                 yield return 0;
             }
         aud.volume = resultAlpha;
-        // The clip is always replaced by next and Play is called, even when next is null.
-        aud.clip = next;
-        aud.Play();
+        // Without next the current clip goes on at the new volume.
+        if (next) {
+            aud.clip = next;
+            aud.Play();
+        }
     }
 
     public void bgmFade(AudioSource aud, float duration, AudioClip nextClip = null) {

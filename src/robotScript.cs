@@ -598,7 +598,7 @@ public class robotScript : publicAction {
 			if (PlayerPrefs.GetInt("CHARGELESS", 0) != 0) {
 				return;
 			}
-			System.DateTime startTime = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME"));
+			System.DateTime startTime = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME"), System.Globalization.CultureInfo.InvariantCulture);
     		System.TimeSpan time = UnbiasedTime.Instance.Now() - startTime;
     		// The refill time is (30 - (level - 1) * 4) minutes from the saved start. For example,
     		// level 1 with 600 seconds elapsed leaves 1800 - 600 = 1200 seconds.

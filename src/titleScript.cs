@@ -212,14 +212,14 @@ public class titleScript : publicAction {
 		int value = (itemLevel[0] - 1) * 3 + 20;
 		int duration = value * 3 + 15;
 		chargeTime = UnbiasedTime.Instance.Now().AddSeconds(duration);
-		// The start time is saved with the current culture's format. charge() reads it back with
-		// DateTime.Parse under the same settings.
-		PlayerPrefs.SetString("CHARGE_START_TIME", chargeTime.ToString());
+		// The start time is saved in the invariant culture's format, which charge() and the pause
+		// handlers read back whatever the device's language or region.
+		PlayerPrefs.SetString("CHARGE_START_TIME", chargeTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Debug.Log(chargeTime);
 	}
 
 	private IEnumerator charge(){
-		chargeTime = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME", "2016/03/20 00:00:00"));
+		chargeTime = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME", "2016/03/20 00:00:00"), System.Globalization.CultureInfo.InvariantCulture);
 		circleDisplay(0f);
 		StartCoroutine(meterMove(true));
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -159,8 +160,8 @@ public class BattleTests : GameTest {
 
 	[Fact]
 	public void PauseSchedulesTheFullEnergyNotificationUnlessAdFree() {
-		startBattle("CHARGE_START_TIME=" + DateTime.Now.AddMinutes(-10).ToString(), "ITEMLEVEL=1/1/3/1/1/1/0/0/0");
-		Run("pause");
+		startBattle("CHARGE_START_TIME=" + DateTime.Now.AddMinutes(-10).ToString(CultureInfo.InvariantCulture), "ITEMLEVEL=1/1/3/1/1/1/0/0/0");
+		RunIn("ar-SA", "pause");
 		Assert.Matches(@"sendNotification\(.+, 71\d, 12071207\)", output.ToString());
 		Run("resume");
 		Assert.Contains("cancelNotification(12071207)", output.ToString());

@@ -31,6 +31,20 @@ public class CallsTests : GameTest {
 		Assert.Equal(1, panel.transform.childCount);
 	}
 
+	[Fact]
+	public void FadeAudioKeepsTheClipUnlessGivenANextOne() {
+		Start();
+		publicAction action = Find<publicAction>("title");
+		AudioSource music = new GameObject("music").AddComponent<AudioSource>();
+		music.clip = new AudioClip { name = "a" };
+		action.fadeAudio(music, 1, 0.5f, 0.5f);
+		Run("wait 0.6");
+		Assert.Equal(("a", 0.5f), (music.clip.name, music.volume));
+		action.fadeAudio(music, 0.5f, 1, 0.5f, new AudioClip { name = "b" });
+		Run("wait 0.6");
+		Assert.Equal(("b", true), (music.clip.name, music.isPlaying));
+	}
+
 	static GameObject body(string tag, float x) {
 		GameObject g = new GameObject(tag);
 		g.tag = tag;

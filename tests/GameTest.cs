@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +27,13 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected void Run(params string[] commands) { foreach (string c in commands) Program.Run(c); }
+
+	// Runs the commands with the device set to that language and region.
+	protected void RunIn(string culture, params string[] commands) {
+		CultureInfo device = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		try { Run(commands); } finally { CultureInfo.CurrentCulture = device; }
+	}
 
 	protected static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 	protected static string Text(string name) { return Find<Text>(name).text; }

@@ -40,6 +40,18 @@ public class TitleTests : GameTest {
 	}
 
 	[Fact]
+	public void ChargeTimeSavedUnderOneDeviceLanguageIsReadUnderAnother() {
+		Prefs("MONEY=0");
+		Start();
+		RunIn("th-TH", "wait 1.2", "click title startButton", "wait 2.1");
+		RunIn("ar-SA", "pause", "resume", "quit");
+		Start();
+		RunIn("ar-SA", "wait 1.2", "click title startButton", "wait 2.1");
+		Assert.Matches(@"sendNotification\(.+, 18\d\d, 12071207\)", output.ToString());
+		Assert.Equal("Main", Host.sceneName);
+	}
+
+	[Fact]
 	public void MeterChargesOverThirtyMinutesAndTestFullChargeFillsIt() {
 		Prefs("STOCK=0", "CHARGE_START_TIME=" + DateTime.Now.AddMinutes(-10).ToString());
 		Start();
