@@ -26,6 +26,7 @@ public class bombScript : enemyClass {
 			StopCoroutine (attackCoroutine);
 			GetComponent<SpriteRenderer>().sprite = smoke;
 			fadeSprite (1, 0, 0.5f, true);
+			once = false;
 		}
 	}
 

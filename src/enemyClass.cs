@@ -137,7 +137,10 @@ public class enemyClass : MonoBehaviour {
 		GameObject obj = gameObject;
 		float rotateToStartTime = Time.time;
 
-		float initRotate = obj.transform.rotation.z;
+		// eulerAngles reads 0..360; past 180 it is taken as the negative angle, so a small tilt
+		// either side of 0 turns the short way.
+		float initRotate = obj.transform.eulerAngles.z;
+		if (initRotate > 180f) initRotate -= 360f;
 
 		float moveRotate = resultRotate - initRotate;
 

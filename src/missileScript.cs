@@ -22,6 +22,7 @@ public class missileScript : enemyClass {
 			StopCoroutine (attackCoroutine);
 			GetComponent<SpriteRenderer>().sprite = smoke;
 			fadeSprite (1, 0, 0.5f, true);
+			once = false;
 		}
 	}
 

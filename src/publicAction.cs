@@ -317,11 +317,11 @@ public class publicAction : MonoBehaviour {
             if (duration != 0)  //durationが0ならフェードさせない
                 while (Time.time - rotateByStartTime <= duration) {
                     float rotate = initRotate + moveRotate * Curve.Evaluate((Time.time - rotateByStartTime) / duration);
-                    obj.transform.rotation = Quaternion.Euler(0, 0, rotate);
+                    obj.transform.localRotation = Quaternion.Euler(0, 0, rotate);
                     yield return 0;
                 }
             float resultRotate = initRotate + moveRotate;
-            obj.transform.rotation = Quaternion.Euler(0, 0, resultRotate);
+            obj.transform.localRotation = Quaternion.Euler(0, 0, resultRotate);
 
             // Each repeat passes a null curve, so a given curve shapes only the first turn.
             // Looping continues until obj is destroyed.
@@ -335,6 +335,7 @@ public class publicAction : MonoBehaviour {
         AndroidJavaObject CallActivity = new AndroidJavaObject("com.example.localNotification");
         if (CallActivity != null) {
             CallActivity.Call("sendNotification", text, unixtime, unique_id);
+            CallActivity.Dispose();
         }
     }
     public void cancelPush() {
@@ -342,6 +343,7 @@ public class publicAction : MonoBehaviour {
         // Cancels only the notification with this id. A push must use the same unique_id to be
         // removed here.
         CallActivity.Call("cancelNotification", 12071207);
+        CallActivity.Dispose();
     }
 
     /// <summary>
@@ -367,5 +369,6 @@ public class publicAction : MonoBehaviour {
     public void requestPermissions(string permission) {
         AndroidJavaObject CallActivity = new AndroidJavaObject("com.example.localNotification");
         CallActivity.Call("requestPermission");
+        CallActivity.Dispose();
     }
 }

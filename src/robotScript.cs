@@ -407,7 +407,7 @@ public class robotScript : publicAction {
         float moveLevel = 0.03f, duration = 0.05f;
         while (true) {
             ran = Random.Range(0, 4);
-            Vector2 vec = ran == 0 ? new Vector2(moveLevel, 0f) : ran == 1 ? new Vector2(-moveLevel, 0f) : ran == 2 ? new Vector2(0f, moveLevel) : new Vector2(0f, moveLevel);
+            Vector2 vec = ran == 0 ? new Vector2(moveLevel, 0f) : ran == 1 ? new Vector2(-moveLevel, 0f) : ran == 2 ? new Vector2(0f, moveLevel) : new Vector2(0f, - moveLevel);
             moveBy(gameObject, vec.x, vec.y, duration);
             yield return new WaitForSeconds(duration);
             moveBy(gameObject, - vec.x, - vec.y, duration);
@@ -491,6 +491,7 @@ public class robotScript : publicAction {
             moveTo(armFront, - 2f, - 2.7f, 1.5f, false, null);
             yield return new WaitForSeconds(1.5f);
             StartCoroutine(transitScene("Title"));
+            yield break;
         }
         switch (stage.level) {
             case 0:

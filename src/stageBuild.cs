@@ -155,9 +155,12 @@ public class stageBuild : MonoBehaviour
 				break;
 			}
 			// Waits a random time between 90% and 100% of duration, e.g. 31.5 to 35 seconds at
-			// level 1; the checks above run only before each wait, so one bomb can still spawn
-			// after alive or end changes.
+			// level 1; the checks are made again after the wait, so no bomb spawns once alive or
+			// end changes.
 			yield return new WaitForSeconds (duration - range + (range * Random.Range (0, 10001) / 10000.0f));
+			if (!alive || boku.end) {
+				break;
+			}
 
 			GameObject.Instantiate (enemyPrefabs [2]);
 		}

@@ -434,8 +434,8 @@ public class titleScript : publicAction {
 		if(!chargeless){
 			string adUnitId = "ADMOB_INTERSTITIAL_AD_UNIT_ID";
 
-			// Only an ad that was shown is destroyed before a new one is loaded.
-			if(isInterstitialClose){
+			// The previous ad, shown or not, is destroyed before a new one is loaded.
+			if(interstitial != null){
 				interstitial.Destroy();
 			}
 
