@@ -359,11 +359,7 @@ public class bokuScript : publicAction {
 		duration = 4 + 1.8f * length;
 		attackGageStartTime = Time.time;
 		while (Time.time - attackGageStartTime <= duration) {
-			if (auto) {
-				yield return 0;
-			} else {
-				yield return 0;
-			}
+			yield return 0;
 		}
 		// touch stays false for the whole charge and fire cycle, blocking a new charge until it
 		// ends.
@@ -488,8 +484,8 @@ public class bokuScript : publicAction {
 		string text = humanDead ? "ぜんめつ　しました" : "なにか　を　ころしました";
 		text += "　#ひとたがやし\n【あいほん】" + url2[0] + " \n【あんどろ】" + url2[1];
 		Debug.Log(text);
-		AndroidJavaObject andObj = new AndroidJavaObject("com.example.localNotification", new object[0]);
-		andObj.Call("Share", new object[2]{text, imagePath});
+		AndroidJavaObject andObj = new AndroidJavaObject("com.example.localNotification");
+		andObj.Call("Share", text, imagePath);
 		if (storageEnabled) {PlayerPrefs.SetInt("TWEET", 1);PlayerPrefs.Save();}
 	}
 	IEnumerator noImageTweetSetup() {

@@ -46,7 +46,7 @@ public class enemyClass : MonoBehaviour {
 	/// top. Call this before lifeMeterDisplay, which reads lifeMeter.
 	/// </summary>
 	protected void lifeMeterSetup(float scale = 1){
-		RectTransform meter = (Instantiate (lifeMeterPrefab) as GameObject).GetComponent<RectTransform> (); 
+		RectTransform meter = Instantiate (lifeMeterPrefab).GetComponent<RectTransform> (); 
 		meter.SetParent (GameObject.FindWithTag ("canvas").GetComponent<RectTransform> ());
 		meter.transform.SetAsLastSibling ();
 		meter.transform.position = new Vector3 (transform.position.x, transform.position.y + 0.5f, 0);
@@ -102,7 +102,7 @@ public class enemyClass : MonoBehaviour {
 		float movePositionX = resultPositionX - initPositionX;
 		float movePositionY = resultPositionY - initPositionY;
 
-		Vector2 position = (Vector2)obj.transform.localPosition;
+		Vector2 position = obj.transform.localPosition;
 
 		// A zero duration skips interpolation and jumps straight to the end position.
 		if (duration != 0) {

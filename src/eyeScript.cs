@@ -24,11 +24,9 @@ public class eyeScript : MonoBehaviour {
 
 		targetSetup ();
 
-		Vector3 target_pos = Vector3.zero;
-
 		// With auto on and a target, the eye tracks the target. Otherwise it follows the pointer
 		// during play, and after the end it looks at the fixed point (-5, 4).
-		target_pos = boku.end 
+		Vector3 target_pos = boku.end 
 			? ((target != null && auto) ? target.transform.position : new Vector3 (-5f, 4f, 0f)) 
 			: ((target != null && auto) ? target.transform.position : 
 					Camera.main.ScreenToWorldPoint(Input.mousePosition));
@@ -37,7 +35,7 @@ public class eyeScript : MonoBehaviour {
 
 		// Atan2 takes (dx, dy) here, so the angle is measured from +y. The 90 degree offset aligns
 		// it with the sprite's facing.
-		float angle = rad * 180 / 3.14159265f + 90f;
+		float angle = rad * 180 / Mathf.PI + 90f;
 
 		this.transform.rotation = Quaternion.Euler (0, 0, angle);
 	}

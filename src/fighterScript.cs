@@ -64,7 +64,7 @@ public class fighterScript : enemyClass {
 
 
 	IEnumerator fall() {
-		float addSpeed = -0f;
+		float addSpeed = 0f;
 		// The fighter falls with growing speed until it passes y = -2.4, then explodes.
 		while (transform.position.y > -2.4f) {
 			transform.position = new Vector2 (transform.position.x, transform.position.y + addSpeed);

@@ -54,7 +54,7 @@ public class heriRobotScript : enemyClass {
 		if (once) {
 			attackTime += Time.deltaTime;
 			if (attackTime > attackSpan) {
-				var missile = Instantiate (missilePrefab) as GameObject;
+				var missile = Instantiate (missilePrefab);
 				missile.GetComponent<missileScript> ().damageValueSetup (damageValue);
 				Debug.Log ("heri!");
 				// Missiles spawn 1 right and 1.2 below the robot, every 0.23 seconds.
@@ -70,7 +70,7 @@ public class heriRobotScript : enemyClass {
 
 
 	IEnumerator fall() {
-		float addSpeed = -0f;
+		float addSpeed = 0f;
 		// The robot stops falling higher than the fighter does, at y = -1.9.
 		while (transform.position.y > -1.9f) {
 			transform.position = new Vector2 (transform.position.x, transform.position.y + addSpeed);

@@ -39,7 +39,7 @@ public class missileScript : enemyClass {
 		// actually flies to -target.x.
 		float rad = Mathf.Atan2 (-target.x - this.gameObject.transform.position.x, target.y - this.gameObject.transform.position.y);
 
-		float angle = rad * 180 / 3.14159265f;
+		float angle = rad * 180 / Mathf.PI;
 
 		this.transform.rotation = Quaternion.Euler (0, 0, -angle + 90f);
 

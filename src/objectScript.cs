@@ -90,7 +90,7 @@ public class objectScript : publicAction
             // Duration 0 applies the colour at once.
             int randomColor = Random.Range(0, 9) * 3;
             coloration(item[j], Mathf.RoundToInt(stage.colorArray[randomColor] / 1.3f), Mathf.RoundToInt(stage.colorArray[randomColor + 1] / 1.3f),
-                                                                                Mathf.RoundToInt(stage.colorArray[randomColor + 2] / 1.3f), 255, 00);
+                                                                                Mathf.RoundToInt(stage.colorArray[randomColor + 2] / 1.3f), 255, 0);
         }
     }
 

@@ -54,7 +54,7 @@ public class publicAction : MonoBehaviour {
     public RectTransform newImage() {
         RectTransform image = new GameObject().AddComponent<RectTransform>();
         var imageObj = image.gameObject;
-        var Igroup = imageObj.AddComponent<CanvasGroup>();
+        imageObj.AddComponent<CanvasGroup>();
         image.localScale = Vector2.one;
         image.sizeDelta = new Vector2(1920, 1080);
         image.localPosition = Vector2.zero;
@@ -174,8 +174,7 @@ public class publicAction : MonoBehaviour {
     /// Fades to 0, stops, then restores the starting volume so the next clip plays at the old
     /// level.
     /// </summary>
-    IEnumerator bgmFadeSetup(AudioSource aud, float duration, AudioClip nextClip) {
-        AudioSource bgmPlayer = aud;
+    IEnumerator bgmFadeSetup(AudioSource bgmPlayer, float duration, AudioClip nextClip) {
         float startVolume = bgmPlayer.volume;
         float fadeStartTime = Time.time;
 
@@ -212,8 +211,7 @@ public class publicAction : MonoBehaviour {
         float movePositionX = resultPositionX - initPositionX;
         float movePositionY = resultPositionY - initPositionY;
 
-        var position = new Vector2(0, 0);
-        position = obj.transform.localPosition;
+        Vector2 position = obj.transform.localPosition;
         if (duration != 0) {
             while (Time.time - moveToStartTime <= duration) {
                 position.x = initPositionX + movePositionX * Curve.Evaluate((Time.time - moveToStartTime) / duration);
@@ -242,8 +240,7 @@ public class publicAction : MonoBehaviour {
             float moveByStartTime = Time.time;
             float initPositionX = obj.transform.localPosition.x;
             float initPositionY = obj.transform.localPosition.y;
-            var position = new Vector2(0, 0);
-            position = obj.transform.localPosition;
+            Vector2 position = obj.transform.localPosition;
             if (duration != 0)  //durationが0ならフェードさせない
                 while (Time.time - moveByStartTime <= duration) {//こんなかカウントしてる秒数いれてる
                     position.x = initPositionX + movePositionX * Curve.Evaluate((Time.time - moveByStartTime) / duration);

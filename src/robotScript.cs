@@ -562,23 +562,22 @@ public class robotScript : publicAction {
     }
 
     private IEnumerator armMoveTo(float resultPositionX, float resultPositionY, float duration) {
-        GameObject target = armFront;
-        float moveToStartTime = Time.time, initPositionX = target.transform.localPosition.x, initPositionY = target.transform.localPosition.y, 
+        float moveToStartTime = Time.time, initPositionX = armFront.transform.localPosition.x, initPositionY = armFront.transform.localPosition.y, 
         movePositionX = resultPositionX - initPositionX, movePositionY = resultPositionY - initPositionY;
-        Vector2 position = target.transform.localPosition;
+        Vector2 position = armFront.transform.localPosition;
         // A duration of 0 skips the tween and jumps straight to the target position.
         if (duration != 0) {
             while (Time.time - moveToStartTime <= duration) {
                 position.x = initPositionX + movePositionX * nomalAnimationCurve.Evaluate((Time.time - moveToStartTime) / duration);
                 position.y = initPositionY + movePositionY * nomalAnimationCurve.Evaluate((Time.time - moveToStartTime) / duration);
-                target.transform.localPosition = position;
+                armFront.transform.localPosition = position;
                 yield return 0;
             }
         }
         // Sets the exact end point, since the last frame of the loop can stop just short of it.
         position.x = resultPositionX;
         position.y = resultPositionY;
-        target.transform.localPosition = position;
+        armFront.transform.localPosition = position;
     }
 
 	private void txtDisplay (int index, int num) {

@@ -105,7 +105,6 @@ public class stageBuild : MonoBehaviour
 	private IEnumerator fighterSetup ()
 	{// 戦闘機
 		int length = boku.machineCountArray [0];
-		boku.machineCountArray [0] = length;
 		int count = 0;
 		while (count < length) {
 			// Waits while 20 or more fighters are on screen before spawning the next one.
@@ -126,7 +125,6 @@ public class stageBuild : MonoBehaviour
 	private IEnumerator tankSetup ()
 	{// 戦車
 		int length = boku.machineCountArray [1];
-		boku.machineCountArray [1] = length;
 		int count = 0;
 		while (count < length) {
 			while(GameObject.FindGameObjectsWithTag("tank").Length>=20){//誤魔化し程度だけど現状歩きが早いときに全部出されると理論上画面埋まる(多分)

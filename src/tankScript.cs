@@ -37,7 +37,7 @@ public class tankScript : enemyClass
 			}
 			rotateTo (-20.0f, 1.3f);
 			// Range with int arguments excludes the maximum, so the reward is 1 or 2 people.
-			GameObject.FindWithTag ("player").GetComponent<bokuScript> ().human += (int)Random.Range (1, 3);
+			GameObject.FindWithTag ("player").GetComponent<bokuScript> ().human += Random.Range (1, 3);
 			once=false;
 			StartCoroutine (explosion ());
 		}

@@ -709,7 +709,7 @@ public class titleScript : publicAction {
 		float time = 0f;
 		// For the first 1.5 s, all clouds, including newly spawned ones, are forced to speed 30,
 		// and then they return to their default speed.
-		while(0f + time <= 1.5f){
+		while(time <= 1.5f){
 			GameObject[] cloudArray = GameObject.FindGameObjectsWithTag("cloud");
 			foreach(GameObject obj in cloudArray){
 				obj.GetComponent<solidMove>().speed = 30f;
