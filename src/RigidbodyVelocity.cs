@@ -7,13 +7,13 @@ public class RigidbodyVelocity
 {//控えとして
 
     public Vector3 velocity;
-    public Vector3 angularVeloccity;
+    public Vector3 angularVelocity;
 
     //コンストラクタ
     public RigidbodyVelocity(Rigidbody rigidbody)
     {
 
         velocity = rigidbody.velocity;
-        angularVeloccity = rigidbody.angularVelocity;
+        angularVelocity = rigidbody.angularVelocity;
     }
 }

@@ -68,19 +68,19 @@ public class bokuScript : publicAction {
 		//インターネット接続設定時、代入し忘れに注意
 		PlayerPrefs.SetInt("CONDITION", 2);
 		//setup
-		string[] code = PlayerPrefs.GetString("ITEMLEVEL", "1/1/1/1/1/1/0/0/0").Split('/');
+		string[] itemLevelString = PlayerPrefs.GetString("ITEMLEVEL", "1/1/1/1/1/1/0/0/0").Split('/');
 		// ITEMLEVEL must hold at least nine slash-separated integers, or parsing throws and Start
 		// stops here.
-		for (int i = 0; i < 9; i++) {itemLevel[i] = int.Parse(code[i]);}
+		for (int i = 0; i < 9; i++) {itemLevel[i] = int.Parse(itemLevelString[i]);}
 		bokuLevel = PlayerPrefs.GetInt("LEVEL", 1);
 		// Every per-level table has entries 0–7, so the level is capped at 7. Nothing raises a
 		// value below 1.
 		bokuLevel = bokuLevel >= 7 ? 7 : bokuLevel;
 		maxLife = bokuLife[bokuLevel];
-		int tempLife = PlayerPrefs.GetInt("REMAINING", 0);
+		int savedLife = PlayerPrefs.GetInt("REMAINING", 0);
 		// A saved 0 means start at full life. A saved value at or above the current max, such as
 		// after a level rise, is also reset to max.
-		life = tempLife == 0 || tempLife >= maxLife ? maxLife : tempLife;
+		life = savedLife == 0 || savedLife >= maxLife ? maxLife : savedLife;
 		startLife = life;
 		attack.GetComponent<attackScript>().damageValue = damageData[bokuLevel];
 		lifeText[0].text = "/ " + maxLife.ToString();
@@ -301,17 +301,17 @@ public class bokuScript : publicAction {
 		yield return new WaitForSeconds(2);
 		int nowMoney = PlayerPrefs.GetInt("MONEY", 0);
 		// The reward is fixed per level; for example, level 1 earns 1300.
-		int isGet = getMoney[bokuLevel];
-		PlayerPrefs.SetInt("MONEY", nowMoney + isGet);
+		int gain = getMoney[bokuLevel];
+		PlayerPrefs.SetInt("MONEY", nowMoney + gain);
 		moneyText[0].text = nowMoney.ToString();
-		moneyText[1].text = isGet.ToString();
+		moneyText[1].text = gain.ToString();
 		float duration = 0.5f;
 		scaleTo(money[0], 1, 1, duration, transitCurve);
 		scaleTo(money[1], 1.37f, 1.37f, duration, transitCurve);
 		yield return new WaitForSeconds(1 + duration);
 		scaleTo(money[1], 1, 1, duration, transitCurve);
 		yield return new WaitForSeconds(duration);
-		moneyText[0].text = (nowMoney + isGet).ToString();
+		moneyText[0].text = (nowMoney + gain).ToString();
 		moneyText[1].text = string.Empty;
         yield return new WaitForSeconds(duration);
         // Destroyed once the gain has been folded into the total, so later runs of this coroutine
@@ -444,8 +444,8 @@ public class bokuScript : publicAction {
 	IEnumerator tweetSetup() {
 		// Capturing at end of frame gets a fully rendered image.
 		yield return new WaitForEndOfFrame();
-		bool wait = true;
-		bool wait2 = true;
+		bool androidWait = true;
+		bool iosWait = true;
 		string imagePath = Application.persistentDataPath + "/screenShot.png";
 		bool storageEnabled = true;
 		// Once TWEET is set, the old screenshot file is deleted and the flag is not written again.
@@ -455,68 +455,68 @@ public class bokuScript : publicAction {
 		}
         Application.CaptureScreenshot("screenShot.png");
         yield return new WaitForEndOfFrame();
-		string[] url2 = new string[2];
-		NCMBObject obj = new NCMBObject("URL");
-		obj.ObjectId = "4xZuToWsKNkwjtTF";
-		obj.FetchAsync((NCMBException e) => {
+		string[] urls = new string[2];
+		NCMBObject iosUrl = new NCMBObject("URL");
+		iosUrl.ObjectId = "4xZuToWsKNkwjtTF";
+		iosUrl.FetchAsync((NCMBException e) => {
 			if (e != null) {
-				url2[0] = "http://bit.ly/ICFCzV";
-				wait2 = false; 
+				urls[0] = "http://bit.ly/ICFCzV";
+				iosWait = false; 
 			} else {
-				url2[0] = obj["url"].ToString();
-				wait2 = false;
+				urls[0] = iosUrl["url"].ToString();
+				iosWait = false;
 			}
 		});
-		NCMBObject obj2 = new NCMBObject("URL");
-		obj2.ObjectId = "QQjKvV0fmAO3sbMn";
-		obj2.FetchAsync((NCMBException e) => {
+		NCMBObject androidUrl = new NCMBObject("URL");
+		androidUrl.ObjectId = "QQjKvV0fmAO3sbMn";
+		androidUrl.FetchAsync((NCMBException e) => {
 			if (e != null) {
-				url2[1] = "http://bit.ly/ICFCzV";
-				wait = false; 
+				urls[1] = "http://bit.ly/ICFCzV";
+				androidWait = false; 
 			} else {
-				url2[1] = obj2["url"].ToString();
-				wait = false;
+				urls[1] = androidUrl["url"].ToString();
+				androidWait = false;
 			}
 		});
 		// Each fetch callback clears its own flag whether it succeeds or fails, so this loop ends
 		// only after both links are filled.
-		while (wait || wait2) {yield return 0;}
+		while (androidWait || iosWait) {yield return 0;}
 		string text = humanDead ? "ぜんめつ　しました" : "なにか　を　ころしました";
-		text += "　#ひとたがやし\n【あいほん】" + url2[0] + " \n【あんどろ】" + url2[1];
+		text += "　#ひとたがやし\n【あいほん】" + urls[0] + " \n【あんどろ】" + urls[1];
 		Debug.Log(text);
 		AndroidJavaObject andObj = new AndroidJavaObject("com.example.localNotification");
 		andObj.Call("Share", text, imagePath);
 		if (storageEnabled) {PlayerPrefs.SetInt("TWEET", 1);PlayerPrefs.Save();}
 	}
 	IEnumerator noImageTweetSetup() {
-		bool wait = true;
-		bool wait2 = true;
-		string[] url2 = new string[2];
-		NCMBObject obj = new NCMBObject("URL");
-		obj.ObjectId = "4xZuToWsKNkwjtTF";
-		obj.FetchAsync((NCMBException e) => {
+		bool androidWait = true;
+		bool iosWait = true;
+		string[] urls = new string[2];
+		NCMBObject iosUrl = new NCMBObject("URL");
+		iosUrl.ObjectId = "4xZuToWsKNkwjtTF";
+		iosUrl.FetchAsync((NCMBException e) => {
 			if (e != null) {
-				url2[0] = "http://bit.ly/ICFCzV";
-				wait2 = false; 
+				urls[0] = "http://bit.ly/ICFCzV";
+				iosWait = false; 
 			} else {
-				url2[0] = obj["url"].ToString();
-				wait2 = false;
+				urls[0] = iosUrl["url"].ToString();
+				iosWait = false;
 			}
 		});
-		NCMBObject obj2 = new NCMBObject("URL");
-		obj2.ObjectId = "QQjKvV0fmAO3sbMn";
-		obj2.FetchAsync((NCMBException e) => {
+		NCMBObject androidUrl = new NCMBObject("URL");
+		androidUrl.ObjectId = "QQjKvV0fmAO3sbMn";
+		androidUrl.FetchAsync((NCMBException e) => {
 			if (e != null) {
-				url2[1] = "http://bit.ly/ICFCzV";
-				wait = false; 
+				urls[1] = "http://bit.ly/ICFCzV";
+				androidWait = false; 
 			} else {
-				url2[1] = obj2["url"].ToString();
-				wait = false;
+				urls[1] = androidUrl["url"].ToString();
+				androidWait = false;
 			}
 		});
-		while (wait || wait2) {yield return 0;}
+		while (androidWait || iosWait) {yield return 0;}
 		string text = humanDead ? "ぜんめつ　しました" : "なにか　を　ころしました";
-		text += "　#ひとたがやし\n【あいほん】" + url2[0] + " \n【あんどろ】" + url2[1];
+		text += "　#ひとたがやし\n【あいほん】" + urls[0] + " \n【あんどろ】" + urls[1];
 		string url = string.Empty;
 		Debug.Log(text);
 		SocialConnector.Share(text, url);
@@ -544,11 +544,11 @@ public class bokuScript : publicAction {
 			// CHARGE_START_TIME must hold a parseable date whenever CHARGELESS is 0, or Parse
 			// throws.
 			System.DateTime date = System.DateTime.Parse(PlayerPrefs.GetString("CHARGE_START_TIME"), System.Globalization.CultureInfo.InvariantCulture);
-			System.TimeSpan ellapsedTime = UnbiasedTime.Instance.Now() - date;
+			System.TimeSpan elapsedTime = UnbiasedTime.Instance.Now() - date;
 			// Full charge takes 30 min minus 4 min per itemLevel[2] step above 1, less the time
 			// already elapsed. For example, itemLevel[2] = 3 with 600 s elapsed gives 1800 − 480 −
 			// 600 = 720 s. Zero or less schedules nothing.
-			int notificationTime = 30 * 60 - (itemLevel[2] - 1) * 4 * 60 - Mathf.FloorToInt((float)ellapsedTime.TotalSeconds);
+			int notificationTime = 30 * 60 - (itemLevel[2] - 1) * 4 * 60 - Mathf.FloorToInt((float)elapsedTime.TotalSeconds);
 			if (notificationTime > 0) {push("えねるぎ　が　まんたん　に　なった", notificationTime, 12071207);}//set notification, 30min/lv up below 4 min
 		} else {
 			PlayerPrefs.SetInt("PAUSE", 0);

@@ -31,7 +31,7 @@ public class bombScript : enemyClass {
 	}
 
 	IEnumerator attack() {
-		// Return is false, so the bomb lands at exactly (0.5, -2) after 3 seconds, matching the
+		// mirrorX is false, so the bomb lands at exactly (0.5, -2) after 3 seconds, matching the
 		// wait below.
 		moveTo (0.5f, -2f, 3f, false);
 		yield return new WaitForSeconds (3f);

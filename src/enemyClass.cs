@@ -83,17 +83,17 @@ public class enemyClass : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With Return true the X target is negated, so moveTo(8, 4, t) ends at (-8, 4). Y is never
+	/// With mirrorX true the X target is negated, so moveTo(8, 4, t) ends at (-8, 4). Y is never
 	/// mirrored.
 	/// </summary>
-	protected void moveTo(float resultPositionX, float resultPositionY, float duration, bool Return = true, GameObject obj = null){
-		StartCoroutine (moveToSetup (resultPositionX, resultPositionY, duration, Return, obj));
+	protected void moveTo(float resultPositionX, float resultPositionY, float duration, bool mirrorX = true, GameObject obj = null){
+		StartCoroutine (moveToSetup (resultPositionX, resultPositionY, duration, mirrorX, obj));
 	}
 
 
-	protected IEnumerator moveToSetup(float ResultPositionX, float resultPositionY, float duration, bool Return, GameObject Obj ) {
-		GameObject obj = (Obj == null) ? gameObject : Obj;
-		float resultPositionX = Return ? -ResultPositionX : ResultPositionX;
+	protected IEnumerator moveToSetup(float positionX, float resultPositionY, float duration, bool mirrorX, GameObject target ) {
+		GameObject obj = (target == null) ? gameObject : target;
+		float resultPositionX = mirrorX ? -positionX : positionX;
 		float moveToStartTime = Time.time;
 
 		float initPositionX = obj.transform.localPosition.x;

@@ -26,12 +26,12 @@ public class eyeScript : MonoBehaviour {
 
 		// With auto on and a target, the eye tracks the target. Otherwise it follows the pointer
 		// during play, and after the end it looks at the fixed point (-5, 4).
-		Vector3 target_pos = boku.end 
+		Vector3 targetPosition = boku.end 
 			? ((target != null && auto) ? target.transform.position : new Vector3 (-5f, 4f, 0f)) 
 			: ((target != null && auto) ? target.transform.position : 
 					Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
-		float rad = Mathf.Atan2 (target_pos.x - this.gameObject.transform.position.x, target_pos.y - this.gameObject.transform.position.y);
+		float rad = Mathf.Atan2 (targetPosition.x - this.gameObject.transform.position.x, targetPosition.y - this.gameObject.transform.position.y);
 
 		// Atan2 takes (dx, dy) here, so the angle is measured from +y. The 90 degree offset aligns
 		// it with the sprite's facing.

@@ -104,7 +104,7 @@ public class fighterScript : enemyClass {
 			
 			int random = Random.Range (0, range);
 			if (random < 32) {
-				// Return defaults to true, so every X in these paths is mirrored; 8 means x = -8.
+				// mirrorX defaults to true, so every X in these paths is mirrored; 8 means x = -8.
 				moveTo (0, 4, 1.2f);
 				yield return new WaitForSeconds (1.6f);
 				moveTo (8, -1, 2.7f);

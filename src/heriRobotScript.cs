@@ -107,7 +107,7 @@ public class heriRobotScript : enemyClass {
 
 	IEnumerator keepMove() {
 		float value = 0;
-		// Return is false, so these X values are used as given: left side between -8 and -7, y
+		// mirrorX is false, so these X values are used as given: left side between -8 and -7, y
 		// between 0 and 4.
 		moveTo (-7 - random(1), 0 + random(4), 2 + random(1), false);
 		act.rotateBy(this.gameObject, -10f, 0.7f, false, rotateCurve);

@@ -13,14 +13,14 @@ public class itemGetScript : publicAction {
 		
 	}
 
-	void OnCollisionEnter2D(Collision2D collider){
+	void OnCollisionEnter2D(Collision2D collision){
 		// Only objects tagged "digItem" are collected; other collisions are ignored.
-		if (collider.gameObject.tag != "digItem") {
+		if (collision.gameObject.tag != "digItem") {
 			return;
 		}
-		moveTo (collider.gameObject, -8, 4, 1, false);
+		moveTo (collision.gameObject, -8, 4, 1, false);
 
-		StartCoroutine (destroyObj (collider.gameObject));
+		StartCoroutine (destroyObj (collision.gameObject));
 	}
 
 	IEnumerator destroyObj(GameObject obj) {

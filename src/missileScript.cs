@@ -35,7 +35,7 @@ public class missileScript : enemyClass {
 		Vector2 target = new Vector2 (-2.5f - 5*Random.Range(0,101)/100f, -2.5f + 6.2f * Random.Range(0,101)/100f);
 
 
-		// The x is negated because moveTo below mirrors X with Return true, so the missile
+		// The x is negated because moveTo below mirrors X with mirrorX true, so the missile
 		// actually flies to -target.x.
 		float rad = Mathf.Atan2 (-target.x - this.gameObject.transform.position.x, target.y - this.gameObject.transform.position.y);
 

@@ -126,7 +126,7 @@ public class objectScript : publicAction
         if (transform.position.x < -11) {
             destroyBool = true;
             if (item != null) {
-                foreach (var item_1 in item) if (item_1 != null) destroyBool = false;
+                foreach (var itemObject in item) if (itemObject != null) destroyBool = false;
             }
             if (destroyBool) Destroy(gameObject);
         }
@@ -173,13 +173,13 @@ public class objectScript : publicAction
         // -1..1. At itemLevel 7, range is -2, so x spans -2..2.
         if (stage.itemLevel >= 5) range = -1.0f - (stage.itemLevel - 4) / 3f;
 
-        foreach(var item_1 in item) {
-            moveTo(item_1, range + range * -2f * (Random.Range(0, 1001)) / 1000f
+        foreach(var itemObject in item) {
+            moveTo(itemObject, range + range * -2f * (Random.Range(0, 1001)) / 1000f
                 , -1f + 4f * (Random.Range(0, 1001) / 1000f), 1f, false, stage.speedDownCurve);
             // Each item waits 1 s (its scatter time), then flies 1 s to the counter and is
             // destroyed. Only then is it counted.
-            StartCoroutine(itemDestroy(item_1));
-            item_1.tag = "getItem";
+            StartCoroutine(itemDestroy(itemObject));
+            itemObject.tag = "getItem";
             yield return new WaitForSeconds(0.04f);
         }
         // Invisible items are credited at once here, before the visible ones land.

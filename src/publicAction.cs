@@ -36,8 +36,8 @@ public class publicAction : MonoBehaviour {
     public void startWhite(float duration = 1) {
         RectTransform image = new GameObject().AddComponent<RectTransform>();
         var imageObj = image.gameObject;
-        var Igroup = imageObj.AddComponent<CanvasGroup>();
-        Igroup.alpha = 1f;
+        var canvasGroup = imageObj.AddComponent<CanvasGroup>();
+        canvasGroup.alpha = 1f;
         image.SetParent(GetComponent<RectTransform>());
         image.localScale = Vector2.one;
         image.sizeDelta = new Vector2(1920, 1080);
@@ -144,22 +144,22 @@ public class publicAction : MonoBehaviour {
         if (obj != null) spr.color = new Color(resultArray[0], resultArray[1], resultArray[2], resultArray[3]);
     }
 
-    public void fadeAudio(AudioSource aud, float startValume, float resultValume, float duration, AudioClip next = null) {
-        StartCoroutine(fadeSetup(aud, startValume, resultValume, duration, next));
+    public void fadeAudio(AudioSource aud, float startVolume, float resultVolume, float duration, AudioClip next = null) {
+        StartCoroutine(fadeSetup(aud, startVolume, resultVolume, duration, next));
     }
     /// <summary>
     /// Overload of fadeSetup, selected by its AudioSource parameter.
     /// </summary>
-    private IEnumerator fadeSetup(AudioSource aud, float startAlpha, float resultAlpha, float duration, AudioClip next) {
+    private IEnumerator fadeSetup(AudioSource aud, float startVolume, float resultVolume, float duration, AudioClip next) {
         float fadeStartTime = Time.time;            //fade初めてから経過した時間
-        float moveAlpha = resultAlpha - startAlpha; //最初と最後の距離
+        float moveVolume = resultVolume - startVolume; //最初と最後の距離
 
         if (duration != 0)      //durationが0ならフェードさせない
             while (Time.time - fadeStartTime <= duration) {//fade初めてから
-                aud.volume = startAlpha + moveAlpha * nomalAnimationCurve.Evaluate(((Time.time - fadeStartTime) / duration));
+                aud.volume = startVolume + moveVolume * nomalAnimationCurve.Evaluate(((Time.time - fadeStartTime) / duration));
                 yield return 0;
             }
-        aud.volume = resultAlpha;
+        aud.volume = resultVolume;
         // Without next the current clip goes on at the new volume.
         if (next) {
             aud.clip = next;

@@ -46,10 +46,10 @@ public class robotScript : publicAction {
 		for (int num = 0; num < 9; num ++) {
 			itemLevel[num] = int.Parse(itemLevelStr[num]);
 		}
-		for (int time = 0; time < 3; time ++) {
+		for (int round = 0; round < 3; round ++) {
 			// Every round starts with the same limit. armFalse then cuts the limit of the current
 			// round only.
-			timeLimit[time] = limit[itemLevel[0]];
+			timeLimit[round] = limit[itemLevel[0]];
 		}
 		keepMoveCoroutine = StartCoroutine(keepMove());
         stage = GameObject.FindWithTag("Stage").GetComponent<stageScript>();
@@ -101,8 +101,8 @@ public class robotScript : publicAction {
 		if (tutorial) {
 			GameObject arrow = tutorialObj.transform.FindChild("arrow").gameObject;
 			GameObject point = tutorialObj.transform.FindChild("point").gameObject;
-			for (int count = 0; count < 4; count ++) {
-				StartCoroutine(tutorialArrowEvent(count, arrow, point));
+			for (int arrowNum = 0; arrowNum < 4; arrowNum ++) {
+				StartCoroutine(tutorialArrowEvent(arrowNum, arrow, point));
 				yield return new WaitForSeconds(4f);
 			}
 			moveTo(tutorialObj, 0f, 1100f, 1f, true, transitCurve);
@@ -157,9 +157,9 @@ public class robotScript : publicAction {
 	private void circleDisplay (float value) {
 		// The ring is drawn by two half-circle images. circles[0] fills the first half and
 		// circles[1] the rest. For example, 0.8 gives 180 degrees and 108 degrees.
-		float value0 = value <= 0.5f ? 0f : value - 0.5f, value1 = value <= 0.5f ? value : 0.5f;
-		circles[0].transform.localRotation = Quaternion.Euler(0f, 0f, 360f * value1);
-		circles[1].transform.localRotation = Quaternion.Euler(0f, 0f, 360f * value0);
+		float secondHalf = value <= 0.5f ? 0f : value - 0.5f, firstHalf = value <= 0.5f ? value : 0.5f;
+		circles[0].transform.localRotation = Quaternion.Euler(0f, 0f, 360f * firstHalf);
+		circles[1].transform.localRotation = Quaternion.Euler(0f, 0f, 360f * secondHalf);
 	}
 
 	// Update is called once per frame
@@ -278,11 +278,11 @@ public class robotScript : publicAction {
 		isSe = true;
 		while (sePlayEnabled) {
 			sePlayEnabled = false;
-			for (int count = 0; count < 3; count ++) {
+			for (int player = 0; player < 3; player ++) {
 				// Each of the three players plays the second clip about 30 percent of the time and
 				// the first clip otherwise.
-				sePlayers[count].clip = Random.Range(0, 100) >= 70 ? seClips[1] : seClips[0];
-				sePlayers[count].Play();
+				sePlayers[player].clip = Random.Range(0, 100) >= 70 ? seClips[1] : seClips[0];
+				sePlayers[player].Play();
 				yield return new WaitForSeconds(0.07f);
 			}
 		}

@@ -69,29 +69,29 @@ public class stageBuild : MonoBehaviour
 	private IEnumerator cloudBuildSetup ()
 	{//雲の登場
 		GameObject[] cloudArray = Resources.LoadAll<GameObject> ("Prefabs/cloud");
-		float level = 0;
+		float cloudLevel = 0;
 		while (true) {
-			level = Random.Range (0, 101) / 100.0f;
+			cloudLevel = Random.Range (0, 101) / 100.0f;
 			// The next cloud spawns once this one has scrolled from x 11.0 to a random x between
 			// 6.0 and 9.0.
 			float nextPosition = 6.0f + 3.0f * (Random.Range (0, 101) / 100.0f);//生成する雲間をランダムで設定
-			float scaleX = 0.15f + 0.35f * level;
+			float scaleX = 0.15f + 0.35f * cloudLevel;
 			float scaleY;
-			// The spawn height is -0.9 + 6.3 * level, so only clouds above 4.5 (level above about
-			// 0.857) are flipped vertically.
-			if (-0.9f + 6.3f * level > 4.5f) {
+			// The spawn height is -0.9 + 6.3 * cloudLevel, so only clouds above 4.5 (cloudLevel above
+			// about 0.857) are flipped vertically.
+			if (-0.9f + 6.3f * cloudLevel > 4.5f) {
 				scaleY = -scaleX;
 			} else {
 				scaleY = scaleX;
 			}
 			GameObject cloud = Instantiate (cloudArray [Random.Range (0, cloudArray.Length)]);
 			cloud.transform.localScale = new Vector2 (scaleX, scaleY);
-			cloud.transform.localPosition = new Vector2 (11.0f, -0.9f + 6.3f * level);
+			cloud.transform.localPosition = new Vector2 (11.0f, -0.9f + 6.3f * cloudLevel);
 
-			// Alpha runs from 40/255 at level 0 to 240/255 at level 1; the 255 is a float literal
-			// only through the 200 * level term being float.
-			cloud.GetComponent<SpriteRenderer> ().color = new Color (0, 0, 0, (40 + 200 * level) / 255);
-			cloud.GetComponent<solidMove> ().defaultSpeed = 0.3f + 0.4f * level;//雲のスピードを設定
+			// Alpha runs from 40/255 at cloudLevel 0 to 240/255 at cloudLevel 1; cloudLevel is a float, so
+			// the division by 255 is a float one.
+			cloud.GetComponent<SpriteRenderer> ().color = new Color (0, 0, 0, (40 + 200 * cloudLevel) / 255);
+			cloud.GetComponent<solidMove> ().defaultSpeed = 0.3f + 0.4f * cloudLevel;//雲のスピードを設定
 			cloud.transform.parent = this.transform;
 
 			while (nextPosition < cloud.transform.position.x) {//生成位置に移動したら新しい雲をつくる

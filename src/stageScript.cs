@@ -43,15 +43,15 @@ public class stageScript : publicAction
 	private IEnumerator cloudBuildSetup ()
 	{ //雲の高さ、スペースをランダムで決める
 		GameObject[] cloudArray = Resources.LoadAll<GameObject> ("Prefabs/cloud");
-		float level = 0;
+		float cloudLevel = 0;
 		while (true) {
-			level = Random.Range (0, 101) / 100.0f;
+			cloudLevel = Random.Range (0, 101) / 100.0f;
 			float nextPosition = 6.0f + 3.0f * (Random.Range (0, 101) / 100.0f);//次の雲が出る場所をランダムで設定しています
-			float scaleX = 0.15f + 0.35f * level;
+			float scaleX = 0.15f + 0.35f * cloudLevel;
 			float scaleY;
-			// Height above 4.5 means level above about 0.857, and those clouds are drawn upside
+			// Height above 4.5 means cloudLevel above about 0.857, and those clouds are drawn upside
 			// down.
-			if (-0.9f + 6.3f * level > 4.5f) {//雲の向きをランダムで決める
+			if (-0.9f + 6.3f * cloudLevel > 4.5f) {//雲の向きをランダムで決める
 				scaleY = -scaleX;
 			} else {
 				scaleY = scaleX;
@@ -59,10 +59,10 @@ public class stageScript : publicAction
 			//雲の生成
 			GameObject cloud = Instantiate (cloudArray [Random.Range (0, cloudArray.Length)]);
 			cloud.transform.localScale = new Vector2 (scaleX, scaleY);
-			cloud.transform.localPosition = new Vector2 (11.0f, -0.9f + 6.3f * level);
+			cloud.transform.localPosition = new Vector2 (11.0f, -0.9f + 6.3f * cloudLevel);
 
-			cloud.GetComponent<SpriteRenderer> ().color = new Color (0, 0, 0, (40 + 200 * level) / 255);
-			cloud.GetComponent<solidMove> ().defaultSpeed = 0.3f + 0.4f * level;
+			cloud.GetComponent<SpriteRenderer> ().color = new Color (0, 0, 0, (40 + 200 * cloudLevel) / 255);
+			cloud.GetComponent<solidMove> ().defaultSpeed = 0.3f + 0.4f * cloudLevel;
 			cloud.transform.parent = this.transform;
 
 			// Holds the next spawn until this cloud has moved left of a random x between 6.0 and

@@ -75,9 +75,9 @@ public class tankScript : enemyClass
 	{//画面上を３つのパターンで移動する
 		// About a third of tanks get each pattern; x targets stay between 1 and 9 at the starting
 		// height.
-		int temp = Random.Range (0, 100);
+		int pattern = Random.Range (0, 100);
 		float bottom = this.transform.position.y;  // 下の位置指定
-		if (temp < 33) {// 左右１回ずつ移動してから戻る
+		if (pattern < 33) {// 左右１回ずつ移動してから戻る
 			moveTo (1, bottom, 11.25f, true);
 			yield return new WaitForSeconds (11.25f);
 			while (true) {
@@ -86,7 +86,7 @@ public class tankScript : enemyClass
 				moveTo (1, bottom, 8.75f, true);
 				yield return new WaitForSeconds (8.75f);
 			}
-		} else if (temp < 66) {// 左右２回ずつ移動してから戻る
+		} else if (pattern < 66) {// 左右２回ずつ移動してから戻る
 			moveTo (6, bottom, 5.0f, true);
 			yield return new WaitForSeconds (5.0f);
 			while (true) {

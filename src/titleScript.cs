@@ -20,7 +20,7 @@ public class titleScript : publicAction {
 	public GameObject playButton;
 	public GameObject rewardButton;
 	private System.DateTime chargeTime;
-	private bool startDeray = true;
+	private bool startDelay = true;
 	private bool playToggle;
 	private int condition = -1;
 	private int chargeSecond;
@@ -29,8 +29,8 @@ public class titleScript : publicAction {
 	public Text meterText;
 	public GameObject startIcon;
 	public GameObject rewordIcon;
-	private Coroutine startChargeCroutine;
-	private Coroutine isReward;
+	private Coroutine startChargeCoroutine;
+	private Coroutine rewardCoroutine;
 	private bool adViewing;
 	private bool adButtonBool;
 	public GameObject[] circles;
@@ -121,7 +121,7 @@ public class titleScript : publicAction {
 		itemSetup();
 		scenarioSetup();
 
-		startChargeCroutine = StartCoroutine(startChargeSetup());
+		startChargeCoroutine = StartCoroutine(startChargeSetup());
 	}
 
 	private void Update(){
@@ -183,7 +183,7 @@ public class titleScript : publicAction {
 						while(addTime <= 2f){
 							if(Advertisement.IsReady()){
 								PlayerPrefs.SetInt("ADS_COUNT", adsCount + 1);
-								isReward = StartCoroutine(reward());
+								rewardCoroutine = StartCoroutine(reward());
 								chargeStartBool = false;
 								break;
 							}
@@ -356,7 +356,7 @@ public class titleScript : publicAction {
 			adButtonBool = false;
 
 			// Stopping reward() skips its tail, so the ad callback must start charge() itself.
-			StopCoroutine(isReward);
+			StopCoroutine(rewardCoroutine);
 			scaleTo(meter, 0f, 0f, 0f);
 			fade(rewordIcon, 1f, 0f, 0f);
 			ads();
@@ -475,8 +475,8 @@ public class titleScript : publicAction {
 	public void brainOpen(bool open){
 		scenarioButtonEnabled = false;
 
-		GameObject[] tempObjA = GameObject.FindGameObjectsWithTag("kakeraNumber");
-		foreach(GameObject obj in tempObjA){
+		GameObject[] kakeraNumbers = GameObject.FindGameObjectsWithTag("kakeraNumber");
+		foreach(GameObject obj in kakeraNumbers){
 			if(open){
 				fade(obj, 1f, 0f, 0.5f);
 			}else{
@@ -486,22 +486,22 @@ public class titleScript : publicAction {
 		}
 
 		for(int i = 0;i < 7;i++){
-			float num = i < 4 ? -7.5f : 7.5f;
+			float targetX = i < 4 ? -7.5f : 7.5f;
 			// The closing target is read before kakeraPositionX is overwritten. Closing therefore
 			// returns each piece to where it stood when opened.
-			num = !open ? kakeraPositionX[i] : num;
+			targetX = !open ? kakeraPositionX[i] : targetX;
 			kakeraPositionX[i] = kakeraGroup[i].transform.position.x;
-			moveTo(kakeraGroup[i], num, kakeraGroup[i].transform.localPosition.y, 1f, false, transitCurve);
+			moveTo(kakeraGroup[i], targetX, kakeraGroup[i].transform.localPosition.y, 1f, false, transitCurve);
 		}
 		
 		StartCoroutine(buttonEnabled(open));
 	}
 
-	IEnumerator buttonEnabled(bool Bool){
+	IEnumerator buttonEnabled(bool open){
 		yield return new WaitForSeconds(1f);
 		// After opening, the buttons stay disabled. After closing, they are enabled again once the
 		// one-second move ends.
-		scenarioButtonEnabled = !Bool;
+		scenarioButtonEnabled = !open;
 	}
 
 	public void scenarioStop(){
@@ -521,19 +521,19 @@ public class titleScript : publicAction {
 
 		backButtonEnabled = false;
 
-		Vector2 tempVecA, tempVecB;
-		tempVecA = num == 0 ? new Vector2(0f, 0f) :
+		Vector2 groupPosition, canvasPosition;
+		groupPosition = num == 0 ? new Vector2(0f, 0f) :
 				num == 1 ? new Vector2(0f, -8.87f) :
 				num == 2 ? new Vector2(18f, -0.28f) :
 				num == 3 ? new Vector2(-21.23f, -2.19f) : Vector2.zero;
 
-		tempVecB = num == 0 ? new Vector2(0f, 0f) :
+		canvasPosition = num == 0 ? new Vector2(0f, 0f) :
 			num == 1 ? new Vector2(0f, -639f) :
 			num == 2 ? new Vector2(1299f, -20f) :
 			num == 3 ? new Vector2(-1528f, -157f) : Vector2.zero;
 		float duration = num >= 3 ? 1f : 0.7f;
-		moveTo(allGroup, tempVecA.x, tempVecA.y, duration, false, transitCurve);
-		moveTo(allCanvasGroup, tempVecB.x, tempVecB.y, duration, false, transitCurve);
+		moveTo(allGroup, groupPosition.x, groupPosition.y, duration, false, transitCurve);
+		moveTo(allCanvasGroup, canvasPosition.x, canvasPosition.y, duration, false, transitCurve);
 
 		if(num == 2){
 			bgmFade(bgm, duration, bgmArray[1]);
@@ -558,19 +558,19 @@ public class titleScript : publicAction {
 		backButtonEnabled = true;
 	}
 
-	public void shopTrandition(bool diplay){
-		if(!diplay){
+	public void shopTrandition(bool display){
+		if(!display){
 			// Leaving the shop is ignored unless the group sits at the shop position. Transition 1
 			// moves it to y -8.87.
 			if(allGroup.transform.position.y > -8f) return;
 		}
 		
-		float fadeAlphaA = diplay ? 0 : 1;
-		float fadeAlphaB = diplay ? 1 : 0;
+		float fadeAlphaA = display ? 0 : 1;
+		float fadeAlphaB = display ? 1 : 0;
 
 		fade(shopBackButton, fadeAlphaA, fadeAlphaB, 0.5f);
 
-		if(!diplay){
+		if(!display){
 			StartCoroutine(randomInterstitial());
 		}
 	}
@@ -607,40 +607,40 @@ public class titleScript : publicAction {
 
 		for(int h = 0; h < 9; h++){
 
-			int level = 0;
+			int currentLevel = 0;
 			if(start){
 				string[] itemLevelString = PlayerPrefs.GetString("ITEMLEVEL", "1/1/1/1/1/1/0/0/0").Split('/');
 			
-				level = int.Parse(itemLevelString[h]);
+				currentLevel = int.Parse(itemLevelString[h]);
 			
-				itemLevel[h] = level;
+				itemLevel[h] = currentLevel;
 			}else{
 
-				level = itemLevel[h];
+				currentLevel = itemLevel[h];
 			}
 
 			// Field 0 is the max level, and the price to go from level L is field L+1. Item 0 at
 			// level 1 costs 200. At the max level the price is -1 and the text shows "max". The
 			// trailing '/' leaves an empty last field that is never indexed.
-			string[] tempStringArray = itemData[h].Split('/');
-			maxLevel[h] = int.Parse(tempStringArray[0]);
-			itemPrice[h] = level < maxLevel[h] ? int.Parse(tempStringArray[level + 1]) : -1;
-			itemPriceText[h].text = level < maxLevel[h] ? tempStringArray[level + 1] : "max";
-			afterLevelText[h].text = level < maxLevel[h] ? level.ToString() : "max";
-			beforeLevelText[h].text = level == maxLevel[h] - 1 ? "max" : level < maxLevel[h] ? (level + 1).ToString() : " ";
+			string[] itemFields = itemData[h].Split('/');
+			maxLevel[h] = int.Parse(itemFields[0]);
+			itemPrice[h] = currentLevel < maxLevel[h] ? int.Parse(itemFields[currentLevel + 1]) : -1;
+			itemPriceText[h].text = currentLevel < maxLevel[h] ? itemFields[currentLevel + 1] : "max";
+			afterLevelText[h].text = currentLevel < maxLevel[h] ? currentLevel.ToString() : "max";
+			beforeLevelText[h].text = currentLevel == maxLevel[h] - 1 ? "max" : currentLevel < maxLevel[h] ? (currentLevel + 1).ToString() : " ";
 
-			Color32 tempColor = itemPrice[h] > money ? new Color32(100, 100, 100, 255) : new Color32(206, 206, 206, 255);
-			itemPriceText[h].color = tempColor;
-			priceIcon[h].color = tempColor;
+			Color32 priceColor = itemPrice[h] > money ? new Color32(100, 100, 100, 255) : new Color32(206, 206, 206, 255);
+			itemPriceText[h].color = priceColor;
+			priceIcon[h].color = priceColor;
 		}
 
 		// Index 9 is the ad-free purchase row, so these text arrays need at least 10 entries.
 		if(chargeless){
 			beforeLevelText[9].text = string.Empty;
 			afterLevelText[9].text = "max";
-			Color32 tempColor = new Color32(100, 100, 100, 255);
-			itemPriceText[9].color = tempColor;
-			priceIcon[9].color = tempColor;
+			Color32 priceColor = new Color32(100, 100, 100, 255);
+			itemPriceText[9].color = priceColor;
+			priceIcon[9].color = priceColor;
 		}
 	}
 
@@ -763,37 +763,37 @@ public class titleScript : publicAction {
 	}
 
 	public RectTransform newImage(){
-		RectTransform reactTra = new GameObject().AddComponent<RectTransform>();
-		reactTra.gameObject.AddComponent<CanvasGroup>();
-		reactTra.transform.localScale = Vector2.one;
-		reactTra.sizeDelta = new Vector2(1280f, 720f);
-		reactTra.transform.localPosition = Vector2.zero;
-		reactTra.gameObject.AddComponent<Image>();
+		RectTransform rectTransform = new GameObject().AddComponent<RectTransform>();
+		rectTransform.gameObject.AddComponent<CanvasGroup>();
+		rectTransform.transform.localScale = Vector2.one;
+		rectTransform.sizeDelta = new Vector2(1280f, 720f);
+		rectTransform.transform.localPosition = Vector2.zero;
+		rectTransform.gameObject.AddComponent<Image>();
 
-		return reactTra;
+		return rectTransform;
 	}
 
 	private IEnumerator cloudBuildSetup(){
 		
 		GameObject[] cloudArray = Resources.LoadAll<GameObject>("Prefabs/cloud");
 
-		float level = 0f;
+		float cloudLevel = 0f;
 		while (true){
-			// level runs 0..1 in steps of 0.01. It drives width 0.15..0.5, height -0.9..5.4, alpha
+			// cloudLevel runs 0..1 in steps of 0.01. It drives width 0.15..0.5, height -0.9..5.4, alpha
 			// 40..240 and speed 0.2..0.6.
-			level = Random.Range(0, 101) / 100f;
-			float scaleX = 0.15f + 0.35f * level;
+			cloudLevel = Random.Range(0, 101) / 100f;
+			float scaleX = 0.15f + 0.35f * cloudLevel;
 			// Clouds placed above 4.5 keep an upright scale, and lower ones are flipped
 			// vertically.
-			float scaleY = -0.9f + 6.3f * level > 4.5f ? scaleX  : -scaleX;
-			float speed = 0.2f + 0.4f * level;
+			float scaleY = -0.9f + 6.3f * cloudLevel > 4.5f ? scaleX  : -scaleX;
+			float speed = 0.2f + 0.4f * cloudLevel;
 
 			GameObject cloud = Instantiate(cloudArray[Random.Range(0, cloudArray.Length)]);
 			cloud.transform.SetParent(GameObject.FindWithTag("Back").transform);
 			cloud.transform.localScale = new Vector2(scaleX, scaleY);
-			cloud.transform.localPosition = new Vector2(11f, -0.9f + 6.3f * level);
+			cloud.transform.localPosition = new Vector2(11f, -0.9f + 6.3f * cloudLevel);
 
-			cloud.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, (40f + 200f * level) / 255f);
+			cloud.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, (40f + 200f * cloudLevel) / 255f);
 			cloud.GetComponent<solidMove>().defaultSpeed = speed;
 
 			float nextPosition = 8f + 3f * (Random.Range(0, 101) / 100f);
