@@ -61,8 +61,6 @@ public class bokuScript : publicAction {
 	public GameObject eyeGroup;
 	public bool auto;
 
-	///機能0
-
 	
 	void Start () {
 		//インターネット接続設定時、代入し忘れに注意
@@ -105,8 +103,6 @@ public class bokuScript : publicAction {
 		buttonEnabled = true;
 	}
 	
-	///機能1
-	
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape)) {androidBackButton();}
@@ -126,8 +122,6 @@ public class bokuScript : publicAction {
 			endOnce = false;
 			end = true;
 		}
-
-		///機能2
 
 		timeCount += Time.deltaTime;
 		if (timeCount >= damageDuration) {
@@ -187,8 +181,6 @@ public class bokuScript : publicAction {
 		}
 	}
 
-	///機能3
-	
 	/*button*/
 	public void battleButton() {
 		if (buttonEnabled) {
@@ -272,8 +264,6 @@ public class bokuScript : publicAction {
 		check = true;
 	}
 
-	///機能4
-	
 	/*boku end*/
 	void humanEnd() {//if human die
 		humanDead = false;
@@ -335,8 +325,6 @@ public class bokuScript : publicAction {
 	/*damageArea*/	
 	public void damage () {//damageArea
 	}
-	
-	///機能5
 	
 	IEnumerator attackSetup() {
 		touch = false;
@@ -405,8 +393,6 @@ public class bokuScript : publicAction {
 		fade(lifeMeter.gameObject, 0, 1, 1, false);
 		eye.auto = false;
 	}
-
-	///機能6
 
 	/*tweet*/
 	public void tweetButton() {
@@ -563,8 +549,6 @@ public class bokuScript : publicAction {
 			PlayerPrefs.SetInt("PERMISSION_CHANGE", 0);
 		}
 	}
-	
-	///機能7
 	
 	private float random (float value) {return value * (Random.Range(0, 10001) / 10000f);}
 }

@@ -7,13 +7,13 @@ using System.Collections;
 #region
 //startWhite() 画面を白くして、少し時間が経ってから画面を普通に戻してくれる
 
-//1fade(objct, 最初の透明度, 最後の透明度, かける時間)
+//fade(objct, 最初の透明度, 最後の透明度, かける時間)
 
-//3 fadeSprite(objct, 最初の透明度, 最後の透明度, かける時間)スプライト用    (GameObject obj, float startAlpha, float resultAlpha, float duration, bool destroy = false)
+//fadeSprite(objct, 最初の透明度, 最後の透明度, かける時間)スプライト用    (GameObject obj, float startAlpha, float resultAlpha, float duration, bool destroy = false)
 
-//5 coloration(object, r, g, b, a, duration) スプライトの色変え
+//coloration(object, r, g, b, a, duration) スプライトの色変え
 
-//6 fadeAudio(audioSource, 最初の音量(0~1), 最後の音量, かける時間 あと音源)
+//fadeAudio(audioSource, 最初の音量(0~1), 最後の音量, かける時間 あと音源)
 
 //bgm_fade(object, stime, clip)音楽用
 //moveTo(オブジェクト, 最後の位置x, 最後の位置y, 秒数, 最後に消すbool, お好みでクルブ);
