@@ -57,12 +57,11 @@ public class enemyClass : MonoBehaviour {
 	protected void lifeMeterDisplay( float x = 0, float y = 0){
 		// Zero means "use default", so a y offset of exactly 0 cannot be requested; it becomes
 		// 0.5.
-		float meterX = (x == 0) ? 0 : x;
 		float meterY = (y == 0) ? 0.5f : y;
 		// maxLife must be nonzero. Life below zero gives a negative value, which the slider range
 		// limits.
 		lifeMeter.value = life / maxLife;
-		lifeMeter.transform.position = new Vector3 (transform.position.x + meterX, transform.position.y + meterY, 0);
+		lifeMeter.transform.position = new Vector3 (transform.position.x + x, transform.position.y + meterY, 0);
 		if (life <= 0) {
 			// At zero life the fill is made fully transparent, which hides the bar without
 			// destroying it.

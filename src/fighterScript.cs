@@ -44,8 +44,6 @@ public class fighterScript : enemyClass {
 			GameObject.FindWithTag ("player").GetComponent<bokuScript> ().human += Random.Range (1, 2);
 		}
 
-		if (transform.position.y < -2.2f) {
-		}
 		if (once) {
 			attackTime += Time.deltaTime;
 			if (attackTime > attackSpan) {

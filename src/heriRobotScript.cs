@@ -48,9 +48,6 @@ public class heriRobotScript : enemyClass {
 			GameObject.FindWithTag ("player").GetComponent<bokuScript> ().human += Random.Range (1, 2);
 		}
 
-		if (transform.position.y < -2.2f) {
-		}
-
 		if (once) {
 			attackTime += Time.deltaTime;
 			if (attackTime > attackSpan) {
